@@ -190,7 +190,11 @@ public class AIManager : MonoBehaviour
                 // 0.5 s, then is destroyed.
                 aiCard.transform.DOLocalMove(new Vector2(-1250,350),0.5f).SetEase(Ease.OutQuad);
                 aiCard.transform.DOLocalRotate(Vector3.zero, 0.5f).SetEase(Ease.OutQuad);
-                GameManager.instance.UseCard(listCard[i]);
+                // 用掉的牌已从手牌移除，下一张牌移到了当前索引
+                if (GameManager.instance.UseCard(listCard[i]))
+                {
+                    i--;
+                }
                 aiCard.transform.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutQuad).OnComplete(()=>
                 {
                     aiCard.GetComponent<Image>().DOFade(0, 0.5f).SetEase(Ease.OutQuad).SetDelay(2).OnComplete(()=> 
@@ -212,15 +216,15 @@ public class AIManager : MonoBehaviour
         {
             foreach (CardClass card in nextCard)
             {
-                listCard.Add(card);
+                listCard.Add(GameManager.instance.CopyCard(card));
             }
             nextCard.Clear();
         }
         // Random.Range with ints excludes the upper bound, so any index in the list can be drawn.
         int index = Random.Range(0, MapSystem.instance.listSystemCard.Count);
         CardClass info = MapSystem.instance.listSystemCard[index];
-        // The random card is added as the shared list entry, while AddCard adds a copy.
-        listCard.Add(info);
+        // Like AddCard, a copy is added, so using the card leaves the shared list entry untouched.
+        listCard.Add(GameManager.instance.CopyCard(info));
         MessageManager.instance.AddMessage("红方回合结束随机获得了一张新卡" + info.title);
     }
     /// <summary>

@@ -443,7 +443,7 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    AIManager.instance.listCard.Add(cardGet);
+                    AIManager.instance.listCard.Add(CopyCard(cardGet));
                 }
                 MessageManager.instance.AddMessage(colorField + "获得了一张新卡" + cardGet.title + "</color>");
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Rendering;
 using DG.Tweening;
 using System.Linq;
 using Newtonsoft.Json;
@@ -507,7 +506,7 @@ public class MapSystem : MonoBehaviour
                 else if (num5 == 5)
                 {
                     cardC = listSystemCard.Find(it => it.id.Equals(2014));
-                    Typewriter(moveManager.playerPoint, "难活人参，", str + "获得法术卡" + cardC.title);
+                    Typewriter(moveManager.playerPoint, "难活人参，", str + "获得兵器卡" + cardC.title);
                 }
                 else if (num5 == 6)
                 {

@@ -22,7 +22,7 @@ public partial class MyUpdateManager : MonoBehaviour
     {
         // Appending the local time gives each request a distinct URL, so a cached copy is not
         // returned.
-        string url = "https://updates.example/WestLegend.md?" + System.DateTime.Now.ToString();
+        string url = UpdateHost + "WestLegend.md?" + System.DateTime.Now.ToString();
 
         string str = GetWebStr(url);
 
