@@ -357,14 +357,14 @@ public class GameManager : MonoBehaviour
         {
             if (cardVar.specialType == SpecialType.move.ToString())
             {
-                if(useState.vertigo > 0 || useState.rest > 0)
+                // The jump may not reach Lingshan (82): the square after it has no grid.
+                if(useState.vertigo > 0 || useState.rest > 0 || playerGo.GetComponent<MoveManager>().playerPoint + 8 >= 82)
                 {
                     MessageManager.instance.AddMessage(colorField + "当前无法使用" + cardVar.title + "</color>");
                     return false;
                 }
-                // The move card jumps 8 grids ahead with no bounds check, so listGridTF must have
-                // an entry at playerPoint + 8; the tween uses that index while the point fields
-                // are advanced afterwards.
+                // The move card jumps 8 grids ahead; the tween uses that index while the point
+                // fields are advanced afterwards.
                 int playerPoint = playerGo.GetComponent<MoveManager>().playerPoint + 8;
                 playerGo.transform.DOMove(MapSystem.instance.listGridTF[playerPoint].position, 1f).SetEase(Ease.Linear);
                 playerGo.GetComponent<MoveManager>().playerPoint += 8;

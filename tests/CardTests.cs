@@ -140,4 +140,22 @@ public class CardTests : GameTest
         Assert.Equal(1011, returned.cardC.id);
         Assert.Equal(2, returned.cardC.count);
     }
+
+    [Fact]
+    public void JumpCardMovesEightSquaresButNeverOntoLingshan()
+    {
+        Load("Level");
+        GameManager.instance.blueState.consume = 4;
+        CardBagManager.instance.AddCard(Card(1001));
+        CardBagManager.instance.AddCard(Card(1001));
+        Place(Blue, 74);
+        Use(1);
+        Assert.Contains("<color=#B3C9FF>蓝方当前无法使用筋斗云</color>", Log);
+        Assert.Equal(74, Blue.playerPoint);
+        Assert.Equal(2, Bag.Count);
+        Place(Blue, 10);
+        Use(1);
+        Assert.Equal(18, Blue.playerPoint);
+        Assert.Equal(18, Blue.NextPoint);
+    }
 }

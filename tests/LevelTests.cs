@@ -178,5 +178,15 @@ public class LevelTests : GameTest
         AIManager.instance.AiUseCard();
         Assert.Equal(2001, red.weaponC.id);
         Assert.Empty(AIManager.instance.listCard);
+
+        // 连续卡牌回到手中后再打出，不改变卡牌库里的数据
+        red.consume = 4;
+        AIManager.instance.listCard.Add(Card(1010));
+        AIManager.instance.AiUseCard();
+        AIManager.instance.CardReturn();
+        AIManager.instance.AiUseCard();
+        Assert.Equal(0, red.consume);
+        Assert.Equal(2, MapSystem.instance.listSystemCard.Find(card => card.id == 1011).count);
+        Assert.Equal(1012, AIManager.instance.nextCard.Single().id);
     }
 }
