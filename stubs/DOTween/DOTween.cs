@@ -114,55 +114,41 @@ namespace DG.Tweening
     {
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return TweenRunner.Add(target, duration, () =>
-            {
-                Vector3 from = target.position;
-                return t => target.position = Vector3.LerpUnclamped(from, endValue, t);
-            });
+            return To(target, duration, () => target.position, value => target.position = value, endValue);
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
-            return TweenRunner.Add(target, duration, () =>
-            {
-                float from = target.position.y;
-                return t => target.position = new Vector3(target.position.x, from + (endValue - from) * t, target.position.z);
-            });
+            return To(target, duration, () => target.position, value => target.position = new Vector3(target.position.x, value.y, target.position.z), new Vector3(0, endValue));
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return TweenRunner.Add(target, duration, () =>
-            {
-                Vector3 from = target.localPosition;
-                return t => target.localPosition = Vector3.LerpUnclamped(from, endValue, t);
-            });
+            return To(target, duration, () => target.localPosition, value => target.localPosition = value, endValue);
         }
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
         {
-            return TweenRunner.Add(target, duration, () =>
-            {
-                Vector3 from = target.localEulerAngles;
-                return t => target.localEulerAngles = Vector3.LerpUnclamped(from, endValue, t);
-            });
+            return To(target, duration, () => target.localEulerAngles, value => target.localEulerAngles = value, endValue);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return TweenRunner.Add(target, duration, () =>
-            {
-                Vector3 from = target.localScale;
-                return t => target.localScale = Vector3.LerpUnclamped(from, endValue, t);
-            });
+            return To(target, duration, () => target.localScale, value => target.localScale = value, endValue);
         }
 
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
+            return To(target, duration, () => new Vector3(target.color.a, 0), value => target.color = new Color(target.color.r, target.color.g, target.color.b, value.x), new Vector3(endValue, 0));
+        }
+
+        // 起始值在延迟结束时读取
+        private static Tweener To(UnityEngine.Object target, float duration, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue)
+        {
             return TweenRunner.Add(target, duration, () =>
             {
-                float from = target.color.a;
-                return t => target.color = new Color(target.color.r, target.color.g, target.color.b, from + (endValue - from) * t);
+                Vector3 from = getter();
+                return t => setter(Vector3.LerpUnclamped(from, endValue, t));
             });
         }
     }
