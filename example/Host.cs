@@ -63,7 +63,7 @@ public static class Host
         return card != null && Input(() => card.GetComponent<IPointerClickHandler>().OnPointerClick(new PointerEventData()));
     }
 
-    public static GameObject Card(string panel, int n)
+    private static GameObject Card(string panel, int n)
     {
         Transform content = GameObject.FindWithTag("Canvas").transform.Find(panel + "/ScrollView/Viewport/Content");
         return n >= 1 && n <= content.childCount ? content.GetChild(n - 1).gameObject : null;
@@ -84,7 +84,7 @@ public static class Host
         return true;
     }
 
-    public static T Find<T>(Predicate<T> match) where T : Component
+    private static T Find<T>(Predicate<T> match) where T : Component
     {
         foreach (KeyValuePair<string, T> pair in All<T>())
         {

@@ -78,7 +78,6 @@ namespace UnityEngine
             {
                 DestroyNow(go);
             }
-            persistent.Clear();
             behaviours.Clear();
             pendingAwake.Clear();
             destroyQueue.Clear();
