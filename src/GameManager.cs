@@ -360,6 +360,8 @@ public class GameManager : MonoBehaviour
                 // The jump may not reach Lingshan (82): the square after it has no grid.
                 if(useState.vertigo > 0 || useState.rest > 0 || playerGo.GetComponent<MoveManager>().playerPoint + 8 >= 82)
                 {
+                    // 被拒的法术退还法力
+                    useState.consume += cardVar.consume;
                     MessageManager.instance.AddMessage(colorField + "当前无法使用" + cardVar.title + "</color>");
                     return false;
                 }
@@ -502,7 +504,8 @@ public class GameManager : MonoBehaviour
             else if (cardVar.controlType == ControlType.shackles.ToString())
             {
                 // A positive bout binds the opponent; zero or a negative bout is a release card
-                // that reduces the user's own shackles, e.g. shackles 2 with bout -1 leaves 1.
+                // that reduces the user's own shackles, e.g. shackles 2 with bout -1 leaves 1, and
+                // never below 0.
                 if(cardVar.bout > 0)
                 {
                     otherState.shackles += cardVar.bout;
@@ -510,13 +513,14 @@ public class GameManager : MonoBehaviour
                 else
                 {
                     // Releasing is refused when the user is not bound, so the card is kept instead
-                    // of being removed below.
+                    // of being removed below, and its mana is given back.
                     if(useState.shackles == 0)
                     {
+                        useState.consume += cardVar.consume;
                         MessageManager.instance.AddMessage(colorField + "当前没有束缚状态，无法使用" + cardVar.title + "</color>");
                         return false;
                     }
-                    useState.shackles += cardVar.bout;
+                    useState.shackles = Math.Max(0, useState.shackles + cardVar.bout);
                     // The button label only returns to "行动" once shackles, rest and vertigo are
                     // all zero, matching the skip test in ActionBT.
                     if (useState.shackles == 0 && useState.rest == 0 && useState.vertigo == 0)

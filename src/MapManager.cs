@@ -302,9 +302,8 @@ public class MapManager : MonoBehaviour
                 // no pending move and calls OtherMove; the swap itself is animated only by DOMove.
                 GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerMove>().NextPoint = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerMove>().playerPoint;
                 GameObject.FindGameObjectWithTag("NPC").GetComponent<PlayerMove>().NextPoint = GameObject.FindGameObjectWithTag("NPC").GetComponent<PlayerMove>().playerPoint;
-                // playerPoint has been swapped by now, so when the mover is Player or NPC the
-                // message shows the square number it arrived at, not 46.
-                Typewriter(playerMove.playerPoint, "难辨猕猴，求众神辨认真假美猴王，", "与对方交换位置");
+                // playerPoint has been swapped by now, so the message names square 46 itself.
+                Typewriter(46, "难辨猕猴，求众神辨认真假美猴王，", "与对方交换位置");
                 break;
             case 47:Typewriter(playerMove.playerPoint, "路阻火焰山","");break;
             case 48:Typewriter(playerMove.playerPoint, "求取芭蕉扇","");break;

@@ -837,9 +837,8 @@ public class MapSystem : MonoBehaviour
                     GameObject.FindGameObjectWithTag("Player").GetComponent<MoveManager>().NextPoint = GameObject.FindGameObjectWithTag("Player").GetComponent<MoveManager>().playerPoint;
                     GameObject.FindGameObjectWithTag("AI").GetComponent<MoveManager>().NextPoint = GameObject.FindGameObjectWithTag("AI").GetComponent<MoveManager>().playerPoint;
 
-                    // playerPoint is read here after the swap, so the level in the message is the
-                    // square this side has just been moved to.
-                    Typewriter(moveManager.playerPoint, "难辨猕猴，", str + "求众神辨认真假美猴王，与对方交换位置");
+                    // playerPoint has been swapped by now, so the message names square 46 itself.
+                    Typewriter(46, "难辨猕猴，", str + "求众神辨认真假美猴王，与对方交换位置");
                 }
                 else if (num11 == 2)
                 {

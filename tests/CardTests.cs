@@ -135,8 +135,14 @@ public class CardTests : GameTest
         Use(2);
         Assert.Equal(1, GameManager.instance.redState.shackles);
         Assert.Single(Bag);
+        // 没被束缚时解困牌被拒，法力不减
+        blue.consume = 1;
+        CardBagManager.instance.AddCard(Card(1003));
+        Use(2);
+        Assert.Equal(1, blue.consume);
+        Assert.Equal(2, Bag.Count);
         Host.Click("ActionBT");
-        CardManager returned = Bag[1].GetComponent<CardManager>();
+        CardManager returned = Bag[2].GetComponent<CardManager>();
         Assert.Equal(1011, returned.cardC.id);
         Assert.Equal(2, returned.cardC.count);
     }
@@ -152,6 +158,7 @@ public class CardTests : GameTest
         Use(1);
         Assert.Contains("<color=#B3C9FF>蓝方当前无法使用筋斗云</color>", Log);
         Assert.Equal(74, Blue.playerPoint);
+        Assert.Equal(4, GameManager.instance.blueState.consume);
         Assert.Equal(2, Bag.Count);
         Place(Blue, 10);
         Use(1);
