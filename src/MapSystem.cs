@@ -734,21 +734,21 @@ public class MapSystem : MonoBehaviour
                         // Matches are gathered first and removed in a second loop, because
                         // removing from a List inside its own foreach throws
                         // InvalidOperationException.
-                        List<CardClass> isRemove = new List<CardClass> ();
+                        List<CardClass> listRemove = new List<CardClass> ();
                         foreach (var item in AIManager.instance.listCard)
                         {
                             // cardType is stored as a string, so it is compared with the enum
                             // member's name.
                             if (item.cardType == CardType.weapon.ToString())
                             {
-                                isRemove.Add(item);
+                                listRemove.Add(item);
                             }
                         }
-                        foreach (var item in isRemove)
+                        foreach (var item in listRemove)
                         {
                             AIManager.instance.listCard.Remove(item);
                         }
-                        isRemove.Clear();
+                        listRemove.Clear();
                        
                     }
                 }
@@ -756,20 +756,20 @@ public class MapSystem : MonoBehaviour
                 {
                     if (CardBagManager.instance.listCard.Count > 0)
                     {
-                        List<GameObject> isDestroy = new List<GameObject>();
+                        List<GameObject> listDestroy = new List<GameObject>();
                         foreach (var item in CardBagManager.instance.listCard)
                         {
                             if (item.GetComponent<CardManager>().cardC.cardType == CardType.weapon.ToString())
                             {
-                                isDestroy.Add(item);
+                                listDestroy.Add(item);
                             }
                         }
-                        foreach (var item in isDestroy)
+                        foreach (var item in listDestroy)
                         {
                             CardBagManager.instance.listCard.Remove(item);
                             Destroy(item);
                         }
-                        isDestroy.Clear();
+                        listDestroy.Clear();
                     }
                 }
 
