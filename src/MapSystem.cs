@@ -1167,13 +1167,7 @@ public class MapSystem : MonoBehaviour
                 Typewriter(moveManager.playerPoint, "通天河遇鼋湿经书，", str + "退10格，并丢失一张卡牌");
                 break;
             case 82:
-                string str1 = "";
-                if (moveManager.gameObject.tag == "AI")
-                    str1 = "红方";
-                else
-                    str1 = "蓝方";
-                // Ends the game naming this side, with the same label choice as str.
-                GameManager.instance.GameOver(str1);
+                GameManager.instance.GameOver(str);
                 break;
         }
 
