@@ -177,8 +177,7 @@ public class AIManager : MonoBehaviour
         // turn; rules see the state as changed by earlier cards.
         for (int i = 0; i < listCard.Count; i++)
         {
-            bool condition = AiLogic(listCard[i]);
-            if (condition)
+            if (AiLogic(listCard[i]))
             {
                 GameObject aiCard = Instantiate(cardPfab, redState);
                 aiCard.GetComponent<CardManager>().master = CardMaster.ai;
@@ -234,7 +233,6 @@ public class AIManager : MonoBehaviour
     {
         // Find returns null if no card has this id, and CopyCard then receives null.
         CardClass info = MapSystem.instance.listSystemCard.Find(it => it.id.Equals(id));
-        CardClass newCard = GameManager.instance.CopyCard(info);
-        listCard.Add(newCard);
+        listCard.Add(GameManager.instance.CopyCard(info));
     }
 }

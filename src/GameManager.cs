@@ -131,9 +131,8 @@ public class GameManager : MonoBehaviour
     {
         // A new instance is built so that changes such as lowering count do not affect the source
         // card.
-        CardClass cardVar = new CardClass(cardPar.id, cardPar.title, cardPar.info, cardPar.source, cardPar.cardType, cardPar.controlType, cardPar.specialType, cardPar.moveDistance, cardPar.backDistance, cardPar.bout, cardPar.count,
+        return new CardClass(cardPar.id, cardPar.title, cardPar.info, cardPar.source, cardPar.cardType, cardPar.controlType, cardPar.specialType, cardPar.moveDistance, cardPar.backDistance, cardPar.bout, cardPar.count,
             cardPar.consume, cardPar.armor);
-        return cardVar;
     }
 
     // 更新Sprite朝向
